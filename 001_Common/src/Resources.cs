@@ -17,10 +17,10 @@ namespace Common
         [XmlElement("ShortDefaultProductFolder")]
         public string ShortDefaultProductFolder { get; set; }
 
-        [XmlElement("LogFileName")]
+        [XmlElement("AppName")]
         public string AppName { get; set; }
 
-        [XmlElement("AppName")]
+        [XmlElement("LogFileName")]
         public string LogFileName { get; set; }
 
         [XmlElement("ProductName")]

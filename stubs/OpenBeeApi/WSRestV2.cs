@@ -1,0 +1,136 @@
+// Replacement for the Open Bee DMS client library (the maker's, not to be had): the v2 web services
+// LandaTia calls (version, search, single sign-on token), their requests and their answers.
+using System;
+using System.Collections.Generic;
+using OpenBeeApi.Common.Request;
+using OpenBeeApi.WSRestV2Request;
+using OpenBeeApi.WSRestV2Request.Search;
+using OpenBeeApi.WSRestV2Response;
+using OpenBeeApi.WSRestV2Response.Search;
+
+namespace OpenBeeApi
+{
+    /// <summary>
+    ///     Calls of the v2 web services.
+    /// </summary>
+    public static class WSRestV2Facade
+    {
+        public const string VersionPath = "/ws/v2/version";
+        public const string SearchPath = "/ws/v2/search";
+        public const string SsoTokenPath = "/ws/v2/sso/token";
+
+        public static ObResponseVersion Version(ObRequestVersion request)
+            => request.WsRequest.Send<ObResponseVersion>("GET", VersionPath);
+
+        public static ObResponseSearchGet SearchGet(ObRequestSearchGet request)
+            => request.WsRequest.Send<ObResponseSearchGet>("GET", SearchPath + "?keywords=" + Uri.EscapeDataString(request.Keywords ?? string.Empty));
+
+        public static ObResponseSsoGet SsoTokenGet(ObRequestSsoGET request)
+            => request.WsRequest.Send<ObResponseSsoGet>("GET", SsoTokenPath);
+    }
+}
+
+namespace OpenBeeApi.WSRestV2Request
+{
+    public class ObRequestVersion
+    {
+        public ObRequestVersion(ObWsRequest wsRequest)
+        {
+            WsRequest = wsRequest;
+        }
+
+        public ObWsRequest WsRequest { get; }
+    }
+
+    public class ObRequestSsoGET
+    {
+        public ObRequestSsoGET(ObWsRequest wsRequest)
+        {
+            WsRequest = wsRequest;
+        }
+
+        public ObWsRequest WsRequest { get; }
+    }
+}
+
+namespace OpenBeeApi.WSRestV2Request.Search
+{
+    public class ObRequestSearchGet
+    {
+        public ObRequestSearchGet(ObWsRequest wsRequest, string keywords)
+        {
+            WsRequest = wsRequest;
+            Keywords = keywords;
+        }
+
+        public ObWsRequest WsRequest { get; }
+
+        public string Keywords { get; }
+    }
+}
+
+namespace OpenBeeApi.WSRestV2Response
+{
+    public class ObResponseVersion
+    {
+        public VersionInfo Version;
+    }
+
+    public class VersionInfo
+    {
+        public VersionUser user;
+        public AppInfo app;
+    }
+
+    public class VersionUser : GroupsUsers.User
+    {
+        public UserFolder userFolder;
+    }
+
+    public class UserFolder
+    {
+        public string id;
+        public string path;
+    }
+
+    public class AppInfo
+    {
+        public string version;
+    }
+
+    public class ObResponseSsoGet
+    {
+        public AuthToken AuthToken;
+    }
+
+    public class AuthToken
+    {
+        public string authz_token;
+    }
+}
+
+namespace OpenBeeApi.WSRestV2Response.GroupsUsers
+{
+    public class User
+    {
+        public string username;
+    }
+}
+
+namespace OpenBeeApi.WSRestV2Response.Search
+{
+    public class ObResponseSearchGet
+    {
+        public List<Document> documents;
+    }
+
+    public class Document
+    {
+        public string id;
+        public string name;
+        public string extension;
+        public string path;
+        public string type;
+        public DateTime date;
+    }
+}
