@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using Common;
-using Common.Resources;
+using static Common.Resources;
 using Common.Utility;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;

@@ -1,5 +1,4 @@
 using System;
-using LandaTia.Views;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using OpenBeeApi.WSRestV2Response.Search;

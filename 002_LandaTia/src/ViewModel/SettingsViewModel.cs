@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 using Common;
-using Common.Resources;
+using static Common.Resources;
 using Common.Utility;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
@@ -382,6 +382,12 @@ namespace LandaTia.ViewModel
 			LabelLogin = I18n._("LandaTia.Controls.SettingsViewModel.LoginLabel");
 			LabelPassword = I18n._("LandaTia.Controls.SettingsViewModel.labelPassword");
 			ConfigurationToolTipText = I18n._("LandaTia.Controls.SettingsViewModel.textBlockInfo");
+			ProxyType = new List<string>
+			{
+				I18n._("LandaTia.Controls.SettingsViewModel.NoProxy"),
+				I18n._("LandaTia.Controls.SettingsViewModel.AutomaticProxy"),
+				I18n._("LandaTia.Controls.SettingsViewModel.ManualProxy")
+			};
 		}
 
 		/// <summary>

@@ -28,6 +28,7 @@ namespace LandaTia.Windows
         {
             InitializeComponent();
             InitDimensions();
+            labelLanguage.Content = I18n._("LandaTia.Windows.PortalConfiguration.labelLanguage");
         }
         public override void OnApplyTemplate()
         {
