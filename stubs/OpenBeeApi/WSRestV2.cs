@@ -32,38 +32,29 @@ namespace OpenBeeApi
 
 namespace OpenBeeApi.WSRestV2Request
 {
-    public class ObRequestVersion
+    public class ObRequestVersion : ObRequest
     {
-        public ObRequestVersion(ObWsRequest wsRequest)
+        public ObRequestVersion(ObWsRequest wsRequest) : base(wsRequest)
         {
-            WsRequest = wsRequest;
         }
-
-        public ObWsRequest WsRequest { get; }
     }
 
-    public class ObRequestSsoGET
+    public class ObRequestSsoGET : ObRequest
     {
-        public ObRequestSsoGET(ObWsRequest wsRequest)
+        public ObRequestSsoGET(ObWsRequest wsRequest) : base(wsRequest)
         {
-            WsRequest = wsRequest;
         }
-
-        public ObWsRequest WsRequest { get; }
     }
 }
 
 namespace OpenBeeApi.WSRestV2Request.Search
 {
-    public class ObRequestSearchGet
+    public class ObRequestSearchGet : ObRequest
     {
-        public ObRequestSearchGet(ObWsRequest wsRequest, string keywords)
+        public ObRequestSearchGet(ObWsRequest wsRequest, string keywords) : base(wsRequest)
         {
-            WsRequest = wsRequest;
             Keywords = keywords;
         }
-
-        public ObWsRequest WsRequest { get; }
 
         public string Keywords { get; }
     }

@@ -24,25 +24,19 @@ namespace OpenBeeApi
 
 namespace OpenBeeApi.WSRestV3Request.ApiKey
 {
-    public class ObRequestGetApiKeys
+    public class ObRequestGetApiKeys : ObRequest
     {
-        public ObRequestGetApiKeys(ObWsRequest wsRequest)
+        public ObRequestGetApiKeys(ObWsRequest wsRequest) : base(wsRequest)
         {
-            WsRequest = wsRequest;
         }
-
-        public ObWsRequest WsRequest { get; }
     }
 
-    public class ObRequestAddApiKey
+    public class ObRequestAddApiKey : ObRequest
     {
-        public ObRequestAddApiKey(ObWsRequest wsRequest, string description)
+        public ObRequestAddApiKey(ObWsRequest wsRequest, string description) : base(wsRequest)
         {
-            WsRequest = wsRequest;
             Description = description;
         }
-
-        public ObWsRequest WsRequest { get; }
 
         public string Description { get; }
     }

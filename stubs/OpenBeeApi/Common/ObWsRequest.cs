@@ -102,6 +102,19 @@ namespace OpenBeeApi.Common.Request
     }
 
     /// <summary>
+    ///     A web service request, made through the connection it holds.
+    /// </summary>
+    public abstract class ObRequest
+    {
+        protected ObRequest(ObWsRequest wsRequest)
+        {
+            WsRequest = wsRequest;
+        }
+
+        public ObWsRequest WsRequest { get; }
+    }
+
+    /// <summary>
     ///     Body of an error answer.
     /// </summary>
     public class ObError
