@@ -40,7 +40,7 @@ namespace Common
         public const Keys DefaultKeyCode = Keys.Space;
 
         /// <summary>
-        ///     Key that encrypts the stored secrets
+        ///     Entropy added to the stored secrets, which DPAPI encrypts with the current Windows user's key
         /// </summary>
         public const string Key = "L4nd4T1a-0p3nB33-S34rch";
 

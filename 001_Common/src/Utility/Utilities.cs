@@ -9,8 +9,6 @@ namespace Common.Utility
 {
     public static class Utilities
     {
-        private static readonly byte[] Salt = Encoding.UTF8.GetBytes("LandaTia.Salt");
-
         public static bool IsBase64String(string text)
         {
             if (string.IsNullOrEmpty(text) || text.Length % 4 != 0)
@@ -27,18 +25,13 @@ namespace Common.Utility
         }
 
         /// <summary>
-        ///     Encrypts the text with the key (null for an empty text)
+        ///     Encrypts the text for the current Windows user (DPAPI), the key as entropy (null for an empty text)
         /// </summary>
         public static byte[] Encryption(string text, string key)
         {
             if (string.IsNullOrEmpty(text))
                 return null;
-            using (var aes = CreateAes(key))
-            using (var encryptor = aes.CreateEncryptor())
-            {
-                var data = Encoding.UTF8.GetBytes(text);
-                return encryptor.TransformFinalBlock(data, 0, data.Length);
-            }
+            return ProtectedData.Protect(Encoding.UTF8.GetBytes(text), Encoding.UTF8.GetBytes(key), DataProtectionScope.CurrentUser);
         }
 
         /// <summary>
@@ -48,12 +41,8 @@ namespace Common.Utility
         {
             if (string.IsNullOrEmpty(base64Text))
                 return string.Empty;
-            using (var aes = CreateAes(key))
-            using (var decryptor = aes.CreateDecryptor())
-            {
-                var data = Convert.FromBase64String(base64Text);
-                return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(data, 0, data.Length));
-            }
+            var data = ProtectedData.Unprotect(Convert.FromBase64String(base64Text), Encoding.UTF8.GetBytes(key), DataProtectionScope.CurrentUser);
+            return Encoding.UTF8.GetString(data);
         }
 
         /// <summary>
@@ -103,17 +92,6 @@ namespace Common.Utility
         {
             var digits = index < parts.Length ? new string(parts[index].TakeWhile(char.IsDigit).ToArray()) : string.Empty;
             return digits.Length == 0 ? 0 : int.Parse(digits);
-        }
-
-        private static Aes CreateAes(string key)
-        {
-            var aes = Aes.Create();
-            using (var derived = new Rfc2898DeriveBytes(key, Salt, 1000))
-            {
-                aes.Key = derived.GetBytes(32);
-                aes.IV = derived.GetBytes(16);
-            }
-            return aes;
         }
     }
 }

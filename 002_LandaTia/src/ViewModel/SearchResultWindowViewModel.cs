@@ -28,13 +28,12 @@ namespace LandaTia.ViewModel
             LoaderVisibility = Visibility.Visible;
             _searchedText = searchedText;
             _searchResultUserControl = searchControl;
-            SendSearchedText message = new SendSearchedText();
-            message.SendSearchText = _searchedText;
-            Messenger.Default.Send(message);
+            _searchRstViewModel = searchControl.DataContext as SearchResultViewModel;
 
-            SearchResultViewModel vm = searchControl.DataContext as SearchResultViewModel;
-            if (vm != null)
-                vm.SearchResult = GetSearchResult();
+            BackgroundWorker backgroundWorkerSearchResult = new BackgroundWorker();
+            backgroundWorkerSearchResult.DoWork += BackgroundWorkerSearchResult_DoWork;
+            backgroundWorkerSearchResult.RunWorkerCompleted += BackgroundWorkerSearchResult_RunWorkerCompleted;
+            backgroundWorkerSearchResult.RunWorkerAsync();
         }
         #endregion
 

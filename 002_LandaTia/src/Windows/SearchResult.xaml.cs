@@ -69,8 +69,8 @@ namespace LandaTia.Windows
         {
             _minWidth = Width;
             _minHeight = Height;
-            _maxWidth = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width;
-            _maxHeight = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height;
+            _maxWidth = SystemParameters.WorkArea.Width;
+            _maxHeight = SystemParameters.WorkArea.Height;
         }
 
         #endregion Methods
