@@ -73,8 +73,9 @@ namespace OpenBeeApi.WSRestV2Response
         public AppInfo app;
     }
 
-    public class VersionUser : GroupsUsers.User
+    public class VersionUser
     {
+        public string username;
         public UserFolder userFolder;
     }
 
@@ -97,14 +98,6 @@ namespace OpenBeeApi.WSRestV2Response
     public class AuthToken
     {
         public string authz_token;
-    }
-}
-
-namespace OpenBeeApi.WSRestV2Response.GroupsUsers
-{
-    public class User
-    {
-        public string username;
     }
 }
 

@@ -91,7 +91,7 @@ namespace Common.Utility
 
                 var response = WSRestV2Facade.Version(new ObRequestVersion(wsRequest));
 
-                version = new DmsFolder(int.Parse(response.Version.user.userFolder.id), response.Version.user.userFolder.path, response.Version.app.version, ((OpenBeeApi.WSRestV2Response.GroupsUsers.User)response.Version.user).username, connectionParam.ApiKey);
+                version = new DmsFolder(int.Parse(response.Version.user.userFolder.id), response.Version.user.userFolder.path, response.Version.app.version, response.Version.user.username, connectionParam.ApiKey);
             }
             catch (OpenBeeApi.Common.ObException obEx)
             {
