@@ -69,7 +69,7 @@ namespace Common
             ProxyPort = string.Empty;
             ProxyUsername = string.Empty;
             ProxyPassword = string.Empty;
-            DemandTypeProxy = 0;
+            DemandTypeProxy = Constants.NoProxy;
             UseProxy = 0;
             ProxyAuthentification = 0;
             TimeOut = 30000;
@@ -78,7 +78,7 @@ namespace Common
             AllowWriteStreamBuffering = true;
             Modifiers = Constants.DefaultModifiers;
             KeyCode = Constants.DefaultKeyCode;
-            Language = "FR-FR";
+            Language = Constants.FrAcronym;
             MinimalDmsVersion = "6.3.0";
         }
 

@@ -148,7 +148,7 @@ namespace LandaTia.ViewModel
 			{
 				_selectedProxyType = value;
 				SearchConfiguration.Config.DemandTypeProxy = value;
-				EnableAddress = value == 2;
+				EnableAddress = value == Constants.ManualProxy;
 				RaisePropertyChanged(() => SelectedProxyType);
 			}
 		}
