@@ -38,9 +38,7 @@ namespace Common.Utility
                     ? SearchConfiguration.Config.HttpsDmsPort
                     : SearchConfiguration.Config.HttpDmsPort;
 
-                var connectionData = new ConnectionParam(SearchConfiguration.Config.DmsUsername, dmsPassword, dmsApiKey, SearchConfiguration.Config.DmsAddress, port, bool.Parse(SearchConfiguration.Config.SecureConnection), SearchConfiguration.Config.ProxyAddress, SearchConfiguration.Config.ProxyPort, SearchConfiguration.Config.ProxyUsername, proxyPassword, SearchConfiguration.Config.DemandTypeProxy);
-
-                return connectionData;
+                return new ConnectionParam(SearchConfiguration.Config.DmsUsername, dmsPassword, dmsApiKey, SearchConfiguration.Config.DmsAddress, port, bool.Parse(SearchConfiguration.Config.SecureConnection), SearchConfiguration.Config.ProxyAddress, SearchConfiguration.Config.ProxyPort, SearchConfiguration.Config.ProxyUsername, proxyPassword, SearchConfiguration.Config.DemandTypeProxy);
             }
             catch (Exception)
             {
@@ -194,13 +192,12 @@ namespace Common.Utility
                     proxy = new System.Net.WebProxy { Credentials = null };
 
 
-                var wsRequest = new OpenBeeApi.Common.Request.ObWsRequest(connection.Username, connection.Password, connection.ApiKey,
+                return new OpenBeeApi.Common.Request.ObWsRequest(connection.Username, connection.Password, connection.ApiKey,
                                                                             connection.Address, connection.Port, connection.SecureConnection,
                                                                             proxy, timeOut, null,
                                                                             SearchConfiguration.Config.HttpWebRequestKeepAlive,
                                                                             SearchConfiguration.Config.SendChunked,
                                                                             SearchConfiguration.Config.AllowWriteStreamBuffering);
-                return wsRequest;
             }
             catch (Exception ex)
             {
